@@ -19,8 +19,7 @@ public class Damege : MonoBehaviour
                 "oncomplete", "Finish"
             ));
 
-        // FadeUpdate is the onUpdate target here but has no body in this class, so the value from
-        // 1 to 0 changes nothing unless another component on the object provides it.
+        // FadeUpdate receives the value from 1 to 0 as the text's alpha.
         iTween.ValueTo(
             this.gameObject, iTween.Hash(
                 "from", 1.0f,
@@ -43,6 +42,14 @@ public class Damege : MonoBehaviour
 		// 表示するテキスト
 		GetComponent<Text>().text = point.ToString();
 	}
+
+    // フェードアウト
+    void FadeUpdate(float alpha)
+    {
+        Color c = GetComponent<Text>().color;
+        c.a = alpha;
+        GetComponent<Text>().color = c;
+    }
 
     // 移動終了後に、このオブジェクトを削除する
     void Finish()

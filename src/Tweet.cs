@@ -89,6 +89,7 @@ public class Tweet : MonoBehaviour
         yield return null;
 
         Debug.Log("tweet complate!");
+        if (callback != null) callback();
     }
     private void Callback() { Debug.Log("撮影完了"); }
 }
