@@ -42,9 +42,9 @@ public static class Scenes
         return AudioClip.Create(name, (int)(seconds * 44100), 2, 44100, false);
     }
 
-    static AudioSource MakeAudio(string name, float seconds, Transform parent = null)
+    static AudioSource MakeAudio(string name, float seconds)
     {
-        var source = Make<AudioSource>(name, parent);
+        var source = Make<AudioSource>(name);
         source.clip = Clip(name, seconds);
         return source;
     }
@@ -58,7 +58,7 @@ public static class Scenes
 
     static Camera MakeCamera()
     {
-        var cam = Make<Camera>("Main Camera", null, 0, 0);
+        var cam = Make<Camera>("Main Camera");
         cam.transform.localPosition = new Vector3(0, 0, -10);
         return cam;
     }

@@ -52,20 +52,17 @@ namespace UnityEngine
         public static void LoadScene(string name)
         {
             pendingScene = null;
+            if (!scenes.TryGetValue(name, out Action build)) throw new ArgumentException("Scene '" + name + "' is not registered");
             foreach (GameObject go in Live().Where(g => g.transform.parent == null && !g.keep)) DestroyNow(go);
-            objects.RemoveAll(g => g.destroyed || (g.prefab && !g.keep));
+            objects.RemoveAll(g => g.destroyed || g.prefab);
             Time.timeSinceLevelLoad = 0;
             building = true;
-            try { scenes[name](); }
+            try { build(); }
             finally { building = false; }
             foreach (GameObject go in Live()) AwakeAll(go);
         }
 
-        internal static void RequestScene(string name)
-        {
-            if (!scenes.ContainsKey(name)) throw new ArgumentException("Scene '" + name + "' is not registered");
-            pendingScene = name;
-        }
+        internal static void RequestScene(string name) { pendingScene = name; }
 
         /// <summary>Mouse button 0 goes down at a screen point for the next frame.</summary>
         public static void Press(float x, float y) { Input.mousePosition = new Vector3(x, y, 0); Input.down = Input.held = true; }
@@ -102,7 +99,7 @@ namespace UnityEngine
             Time.deltaTime = dt;
             foreach (Component c in Running()) if (Eligible(c, true)) Message(c, "Update");
 
-            Resume(c => c.wait is WaitForSeconds w ? Time.time >= c.until - 0.0001f : !(c.wait is WaitForEndOfFrame) && !(c.wait is Coroutine));
+            Resume(c => c.wait is WaitForSeconds ? Time.time >= c.until - 0.0001f : !(c.wait is WaitForEndOfFrame) && !(c.wait is Coroutine));
             foreach (Component c in Running()) if (Eligible(c, true)) Message(c, "OnGUI");
             Resume(c => c.wait is WaitForEndOfFrame);
 
