@@ -2,7 +2,6 @@
 // from standard input until its end (see README.md).
 using System;
 using System.Globalization;
-using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
