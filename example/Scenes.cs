@@ -37,6 +37,13 @@ public static class Scenes
         return button;
     }
 
+    static void Wire(EventTrigger trigger, EventTriggerType id, UnityEngine.Events.UnityAction call)
+    {
+        var entry = new EventTrigger.Entry { eventID = id };
+        entry.callback.AddListener(call);
+        trigger.triggers.Add(entry);
+    }
+
     static AudioClip Clip(string name, float seconds)
     {
         return AudioClip.Create(name, (int)(seconds * 44100), 2, 44100, false);
@@ -233,7 +240,10 @@ public static class Scenes
         Make<Link>("Link");
         Make<MovieTest>("MovieTest");
         Make<NewBehaviourScript>("NewBehaviourScript");
-        Make<Image>("ButtonScript").gameObject.AddComponent<ButtonScript>();
+        var trigger = Make<Image>("ButtonScript").gameObject.AddComponent<EventTrigger>();
+        var pushed = trigger.gameObject.AddComponent<ButtonScript>();
+        Wire(trigger, EventTriggerType.PointerDown, pushed.PushDown);
+        Wire(trigger, EventTriggerType.PointerUp, pushed.PushUp);
         var log = Make<LogOutput>("LogOutput");
         typeof(LogOutput).GetField("m_textUI", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(log, log.gameObject.AddComponent<Text>());
         Make<TMPro.Examples.Benchmark03>("Benchmark03").SpawnType = 0;

@@ -51,7 +51,8 @@ public class iTween : MonoBehaviour
         if (kind == Kind.Value) given = new Vector3(Convert.ToSingle(args["to"]), 0, 0);
         tween.from = mode == -1 ? given : now;
         tween.to = mode == -1 ? now : mode == 2 ? now + given : given;
-        tween.Place(0);
+        // A tween of time 0 takes its target at once and ends there.
+        tween.Place(tween.duration > 0 ? 0 : 1);
         if (tween.duration <= 0) tween.Complete();
     }
 
@@ -117,6 +118,7 @@ public class iTween : MonoBehaviour
 
     void Complete()
     {
+        enabled = false;
         Destroy(this);
         Notify("oncomplete", null);
     }

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -11,10 +14,27 @@ static class Game
 {
     static bool registered;
 
+    /// <summary>The port on this machine that every HTTP request goes to, as to a proxy; nothing
+    /// listens there unless a test does.</summary>
+    public static readonly int ProxyPort = FreePort();
+
+    static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
     /// <summary>A fresh engine with an empty persistent data folder, whose path it returns.</summary>
     public static string Fresh()
     {
-        if (!registered) Scenes.Register();
+        if (!registered)
+        {
+            Scenes.Register();
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + ProxyPort);
+        }
         registered = true;
         Simulation.Reset();
         string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
@@ -44,6 +64,14 @@ static class Game
     }
 
     public static GameObject Find(string name) { return GameObject.Find(name); }
+
+    /// <summary>The alpha of the texture that the last GUI pass drew in that grey (1 white, 0
+    /// black), or null if none.</summary>
+    public static float? Overlay(float grey)
+    {
+        foreach (var d in Simulation.Drawn()) if (d.text == null && d.color.r == grey) return d.color.a;
+        return null;
+    }
 
     public static T Private<T>(object target, string field)
     {

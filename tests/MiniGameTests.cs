@@ -225,10 +225,9 @@ public class MiniGameTests
     }
 
     [Fact]
-    public void InOutQuadPassesTheMidpointHalfwayThrough()
+    public void InOutQuadEasesInThenOut()
     {
-        Assert.Equal(1.5, Character.EASE.InOutQuad(-1.5, 1.5, 0.5, 0), 6);
-        Assert.Equal(0.75, Character.EASE.InOutQuad(-1.5, 1.5, 0.5, 0.25), 6);
-        Assert.Equal(0.0, Character.EASE.InOutQuad(-1.5, 1.5, 0.5, 0.5), 6);
+        Assert.Equal(1.3125, Character.EASE.InOutQuad(-1.5, 1.5, 0.5, 0.125), 6);
+        Assert.Equal(0.1875, Character.EASE.InOutQuad(-1.5, 1.5, 0.5, 0.375), 6);
     }
 }

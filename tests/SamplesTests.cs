@@ -1,8 +1,7 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using TMPro;
 using Xunit;
 
@@ -46,39 +45,42 @@ public class SamplesTests
     }
 
     [Fact]
-    public void LogOutputKeepsTheTenNewestLinesWithTheirTime()
+    public void LogOutputShowsTheTenNewestLinesWithTheirTime()
     {
         Game.Load("Samples");
+        Simulation.Frame();
         for (int i = 0; i < 12; i++) Debug.Log("line " + i);
-        var kept = (List<string>)typeof(LogOutput).GetField("logMsg", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-        Assert.Equal(10, kept.Count);
-        Assert.Equal(Time.time + " : line 11", kept.Last());
-        Assert.EndsWith(" : line 2", kept.First());
+        string time = Time.time.ToString();
+        Simulation.Frame();
+        var label = Simulation.Drawn().Single(d => d.text != null);
+        Assert.Equal(1024f, label.rect.y);
+        string[] lines = label.text.Split(System.Environment.NewLine, System.StringSplitOptions.RemoveEmptyEntries);
+        Assert.Equal(10, lines.Length);
+        Assert.Equal(time + " : line 11", lines.Last());
+        Assert.EndsWith(" : line 2", lines.First());
     }
 
     [Fact]
     public void OnFadeClearsTheWhiteOverlayOverThreeSeconds()
     {
         Game.Load("Title");
-        var fade = Game.Find("OnFade").GetComponent<OnFade>();
         Simulation.Frame();
-        Assert.InRange(Game.Private<float>(fade, "fadeAlpha"), 0.98f, 1f);
+        Assert.InRange(Game.Overlay(1).Value, 0.98f, 1f);
         Simulation.Run(1.5f);
-        Assert.Equal(0.5f, Game.Private<float>(fade, "fadeAlpha"), 1);
+        Assert.Equal(0.5f, Game.Overlay(1).Value, 1);
         Simulation.Run(1.6f);
-        Assert.False(Game.Private<bool>(fade, "isFading"));
-        Assert.InRange(Game.Private<float>(fade, "fadeAlpha"), 0f, 0.02f);
+        Assert.InRange(Game.Overlay(1).Value, 0f, 0.02f);
     }
 
     [Fact]
     public void ButtonScriptGrowsWhilePushed()
     {
         Game.Load("Samples");
-        var button = Game.Find("ButtonScript").GetComponent<ButtonScript>();
-        button.PushDown();
+        GameObject button = Game.Find("ButtonScript");
+        EventSystem.Send<IPointerDownHandler>(button, Vector2.zero, (h, e) => h.OnPointerDown(e));
         Simulation.Frame();
         Assert.Equal(new Vector3(1.1f, 1.1f, 1f), button.transform.localScale);
-        button.PushUp();
+        EventSystem.Send<IPointerUpHandler>(button, Vector2.zero, (h, e) => h.OnPointerUp(e));
         Simulation.Frame();
         Assert.Equal(Vector3.one, button.transform.localScale);
     }
@@ -90,7 +92,7 @@ public class SamplesTests
         var easing = Game.Find("Easing").GetComponent<Easing>();
         Assert.Equal(2.5f, easing.ease_in(1, 0, 10, 2));
         Assert.Equal(7.5f, easing.ease_out(1, 0, 10, 2));
-        Assert.Equal(5f, easing.ease_in_out(1, 0, 10, 2));
+        Assert.Equal(1.25f, easing.ease_in_out(0.5f, 0, 10, 2));
         Assert.Equal(8.75f, easing.ease_in_out(1.5f, 0, 10, 2));
     }
 
@@ -123,9 +125,8 @@ public class SamplesTests
     [Fact]
     public void SampleBehavioursMoveSpawnAndRemoveThemselves()
     {
-        var log = Game.Log(() => Game.Load("Samples"));
+        Game.Load("Samples");
         Assert.Null(Game.Find("Link"));
-        Assert.Contains(log, l => l.StartsWith("Couldn't open file") && l.EndsWith("sample.csv"));
 
         Transform sprite = Game.Find("moveSprite").transform;
         float low = 0, high = 0;
@@ -139,18 +140,53 @@ public class SamplesTests
         Assert.InRange(low, -1.57f, -1.5f);
 
         Simulation.Press(540, 960);
-        log = Game.Log(Simulation.Frame);
+        var log = Game.Log(Simulation.Frame);
         GameObject particle = Game.Find("Particle");
         Assert.Equal(new Vector3(1.41f, 2.5f, 10f).ToString(), particle.transform.position.ToString());
         Assert.Contains("mousebuttondown get startbutton (UnityEngine.Sprite)", log);
     }
 
     [Fact]
-    public void FileLoaderPrintsTheSampleFile()
+    public void TextScriptRisesByMoreEachFrame()
     {
+        Game.Load("Samples");
+        Transform text = Game.Find("textScript").transform;
+        float y0 = text.position.y;
+        Simulation.Frame();
+        float y1 = text.position.y;
+        Simulation.Frame();
+        Assert.True(y1 > y0);
+        Assert.True(text.position.y - y1 > y1 - y0);
+    }
+
+    [Fact]
+    public void ItweenTestFollowsItsPathInOneSecond()
+    {
+        Game.Load("Samples");
+        Transform moving = Game.Find("itweenTest").transform;
+        Vector3 start = moving.localPosition;
+        Simulation.Run(0.5f);
+        Assert.NotEqual(start.ToString(), moving.localPosition.ToString());
+        Simulation.Run(0.5f);
+        Assert.Equal(new Vector3(200f, 50f, 0f).ToString(), moving.localPosition.ToString());
+    }
+
+    [Fact]
+    public void PointerCheckLogsAPress()
+    {
+        Game.Load("Samples");
+        Assert.Contains("pointer click", Game.Log(() => Program.Tap(Game.Find("pointerCheck"), null)));
+    }
+
+    [Fact]
+    public void FileLoaderPrintsItsProgressThenTheSampleFileOrTheError()
+    {
+        var log = Game.Log(() => { Game.Load("Samples"); Simulation.Frame(); });
+        Assert.Contains(log, l => l.StartsWith("Couldn't open file") && l.EndsWith("sample.csv"));
+
         Game.Fresh();
         File.WriteAllText(Path.Combine(Application.persistentDataPath, "sample.csv"), "a,b\n1,2");
-        var log = Game.Log(() => { Simulation.LoadScene("Samples"); Simulation.Frame(); });
-        Assert.Contains("a,b\n1,2", log);
+        log = Game.Log(() => { Simulation.LoadScene("Samples"); Simulation.Frame(); Simulation.Frame(); });
+        Assert.InRange(log.IndexOf("0"), 0, log.IndexOf("a,b\n1,2") - 1);
     }
 }

@@ -16,14 +16,14 @@ public class TitleTests
         FadeManager fade = SingletonMonoBehaviour<FadeManager>.Instance;
         Game.Find("StartButton").GetComponent<Button>().onClick.Invoke();
         Simulation.Run(0.4f);
-        Assert.InRange(Game.Private<float>(fade, "fadeAlpha"), 0.4f, 0.6f);
+        Assert.InRange(Game.Overlay(0).Value, 0.4f, 0.6f);
         Assert.NotNull(Game.Find("TitleDirector"));
         Simulation.Run(0.5f);
         Assert.Null(Game.Find("TitleDirector"));
         Assert.NotNull(Game.Find("GameDirector2"));
-        Assert.True(Game.Private<float>(fade, "fadeAlpha") > 0.7f);
+        Assert.True(Game.Overlay(0) > 0.7f);
         Simulation.Run(1f);
-        Assert.False(Game.Private<bool>(fade, "isFading"));
+        Assert.Null(Game.Overlay(0));
         Assert.True(fade == SingletonMonoBehaviour<FadeManager>.Instance);
     }
 

@@ -25,7 +25,12 @@ namespace UnityEngine
         public float time { get; set; }
         public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = clip != null; }
+        /// <summary>A playing source starts again from 0; a stopped one plays from its time.</summary>
+        public void Play()
+        {
+            if (isPlaying) time = 0;
+            isPlaying = clip != null;
+        }
         public void Stop() { isPlaying = false; time = 0; }
 
         void Update()
@@ -36,11 +41,12 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>file:// reads the file; http and https do a GET, which takes no game time: the
-    /// constructor waits for it.</summary>
+    /// <summary>file:// reads the file; http and https do a GET. It is not done in the frame in
+    /// which it was made, and done from the next one on, which waits for the transfer.</summary>
     public class WWW
     {
         readonly Task<byte[]> load;
+        readonly int made = Simulation.frame;
         public string url { get; private set; }
 
         public WWW(string url)
@@ -49,22 +55,28 @@ namespace UnityEngine
             if (!url.StartsWith("file://")) load = new UnityWebRequest(url).Get();
             else if (File.Exists(url.Substring(7))) load = Task.FromResult(File.ReadAllBytes(url.Substring(7)));
             else load = Task.FromException<byte[]>(new FileNotFoundException("Couldn't open file " + url.Substring(7)));
-            ((IAsyncResult)load).AsyncWaitHandle.WaitOne();
         }
 
-        public bool isDone { get { return load.IsCompleted; } }
+        public bool isDone { get { return Simulation.frame != made && ((IAsyncResult)load).AsyncWaitHandle.WaitOne(); } }
         public float progress { get { return isDone ? 1f : 0f; } }
         public string error { get { return load.IsFaulted ? load.Exception.GetBaseException().Message : null; } }
         public byte[] bytes { get { return load.IsCompletedSuccessfully ? load.Result : new byte[0]; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 
-        /// <summary>The clip's length is read from the MP3 frames.</summary>
+        /// <summary>The clip's length is read from the MP3 frames; data that is not an MP3 is logged
+        /// as an error and gives a clip of length 0.</summary>
         public AudioClip GetAudioClip()
         {
-            using (var mp3 = new NLayer.MpegFile(new MemoryStream(bytes)))
+            string name = Path.GetFileNameWithoutExtension(url);
+            try
             {
-                int samples = (int)(mp3.Duration.TotalSeconds * mp3.SampleRate);
-                return AudioClip.Create(Path.GetFileNameWithoutExtension(url), samples, mp3.Channels, mp3.SampleRate, false);
+                using (var mp3 = new NLayer.MpegFile(new MemoryStream(bytes)))
+                    return AudioClip.Create(name, (int)(mp3.Duration.TotalSeconds * mp3.SampleRate), mp3.Channels, mp3.SampleRate, false);
+            }
+            catch (Exception e)
+            {
+                Debug.LogError("Error while reading the audio of " + url + ": " + e.Message);
+                return AudioClip.Create(name, 0, 1, 44100, false);
             }
         }
     }

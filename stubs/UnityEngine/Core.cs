@@ -46,7 +46,10 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
         public static int targetFrameRate { get; set; } = -1;
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+        public static NetworkReachability internetReachability
+        {
+            get { return System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; }
+        }
 
         /// <summary>The folder that the start or a test chooses; made when it is first used.</summary>
         public static string persistentDataPath

@@ -1,5 +1,5 @@
 // Stand-in for the game engine (UnityEngine): cameras and the drawn things. Nothing is drawn; each
-// holds its values. Cameras map points with plain orthographic arithmetic from the Screen size.
+// holds its values, and GUI keeps what its last pass drew. Cameras map points with plain orthographic arithmetic from the Screen size.
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
@@ -94,8 +94,10 @@ namespace UnityEngine
     {
         public static Color color { get; set; } = Color.white;
         public static Color backgroundColor { get; set; } = Color.white;
-        public static void DrawTexture(Rect position, Texture image) { }
-        public static void Label(Rect position, string text, GUIStyle style) { }
+        /// <summary>What the last GUI pass drew: a texture with its colour, or a label with its text.</summary>
+        internal static readonly List<(Rect rect, Color color, string text)> drawn = new List<(Rect, Color, string)>();
+        public static void DrawTexture(Rect position, Texture image) { drawn.Add((position, color, null)); }
+        public static void Label(Rect position, string text, GUIStyle style) { drawn.Add((position, color, text)); }
     }
 
     public class Animator : Behaviour { }

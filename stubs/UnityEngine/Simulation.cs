@@ -17,7 +17,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static string pendingScene;
-        static int frame;
+        internal static int frame;
         static float fixedTime;
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
@@ -32,6 +32,9 @@ namespace UnityEngine
 
         /// <summary>The objects at the top of the scene, kept ones included.</summary>
         public static GameObject[] Roots() { return Live().Where(g => g.transform.parent == null).ToArray(); }
+
+        /// <summary>What the last GUI pass drew; a texture has no text.</summary>
+        public static (Rect rect, Color color, string text)[] Drawn() { return GUI.drawn.ToArray(); }
 
         internal static IEnumerable<GameObject> Live() { return objects.Where(g => !g.destroyed && !g.prefab).ToList(); }
 
@@ -100,6 +103,7 @@ namespace UnityEngine
             foreach (Component c in Running()) if (Eligible(c, true)) Message(c, "Update");
 
             Resume(c => c.wait is WaitForSeconds ? Time.time >= c.until - 0.0001f : !(c.wait is WaitForEndOfFrame) && !(c.wait is Coroutine));
+            GUI.drawn.Clear();
             foreach (Component c in Running()) if (Eligible(c, true)) Message(c, "OnGUI");
             Resume(c => c.wait is WaitForEndOfFrame);
 

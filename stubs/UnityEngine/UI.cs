@@ -1,6 +1,7 @@
 // Stand-in for the game engine's UI, event and scene packages (UnityEngine.UI, .Events,
-// .EventSystems, .SceneManagement): values held, buttons that the start wires, pointer events
-// that pass only through an active EventSystem, and scene loads at the end of the frame.
+// .EventSystems, .SceneManagement): values held, buttons and event triggers that the start wires,
+// pointer events that pass only through an active EventSystem, and scene loads at the end of the
+// frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -62,6 +63,23 @@ namespace UnityEngine.EventSystems
     {
         public Vector2 position { get; set; }
         public GameObject pointerEnter { get; set; }
+    }
+
+    public enum EventTriggerType { PointerDown, PointerUp }
+
+    /// <summary>Calls the entries wired to a pointer down or up on its object.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+    {
+        public class Entry
+        {
+            public EventTriggerType eventID;
+            public UnityEvent callback = new UnityEvent();
+        }
+
+        public List<Entry> triggers { get; } = new List<Entry>();
+        public void OnPointerDown(PointerEventData eventData) { Run(EventTriggerType.PointerDown); }
+        public void OnPointerUp(PointerEventData eventData) { Run(EventTriggerType.PointerUp); }
+        void Run(EventTriggerType id) { foreach (Entry e in triggers.Where(e => e.eventID == id)) e.callback.Invoke(); }
     }
 
     public class EventSystem : Behaviour
