@@ -1,5 +1,6 @@
 // Stand-in for the game engine (UnityEngine): cameras and the drawn things. Nothing is drawn; each
-// holds its values, and GUI keeps what its last pass drew. Cameras map points with plain orthographic arithmetic from the Screen size.
+// holds its values, and GUI keeps what its last pass drew. Cameras map points with plain
+// orthographic arithmetic from the Screen size.
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
