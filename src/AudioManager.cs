@@ -56,6 +56,8 @@ public class AudioManager : MonoBehaviour
     }
     public void StartBgm()
     {
+        // A fade still running from StopFadeBgm would lower and stop this music.
+        StopAllCoroutines();
         audioSource.volume = default_volume;
         audioSource.Play();
         isPlay = true;

@@ -120,7 +120,7 @@ public class CountDownDirector : MonoBehaviour {
 		countdownfile_list[10] = new CountDownFile("CDV09.mp3", "カウントダウン\n９日前", (Texture2D)Resources.Load("countdown/char02"));
 		countdownfile_list[11] = new CountDownFile("CDV12.mp3", "カウントダウン\n１２日前", (Texture2D)Resources.Load("countdown/char01"));
 		countdownfile_list[12] = new CountDownFile("CDV15.mp3", "カウントダウン\n１５日前", (Texture2D)Resources.Load("countdown/char08"));
-		countdownfile_list[13] = new CountDownFile("CDV17.mp3", "カウントダウン\n１８日前", (Texture2D)Resources.Load("countdown/char02"));
+		countdownfile_list[13] = new CountDownFile("CDV17.mp3", "カウントダウン\n１７日前", (Texture2D)Resources.Load("countdown/char02"));
 		countdownfile_list[14] = new CountDownFile("CDVMU.mp3", "マスターアップ！", (Texture2D)Resources.Load("countdown/char03"));
 		countdownfile_list[15] = new CountDownFile("CDV21.mp3", "カウントダウン\n２１日前", (Texture2D)Resources.Load("countdown/char01"));
 		countdownfile_list[16] = new CountDownFile("CDV24.mp3", "カウントダウン\n２４日前", (Texture2D)Resources.Load("countdown/char06"));
@@ -346,8 +346,10 @@ public class CountDownDirector : MonoBehaviour {
     {
 		onpu.SetActive (false);
         played = false;
-        // A full stop clears the play-time count, so the next start of any clip counts from zero.
+        // A full stop clears the play-time count and the paused position, so the next start of
+        // any clip counts and plays from zero.
         counttime = 0;
+        pouseTime = 0;
         musicPlayer.Stop();
 
         StartCoroutine(CuroAnimB());

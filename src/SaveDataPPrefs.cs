@@ -8,7 +8,7 @@ public class SaveDataPPrefs : MonoBehaviour
     const string HIGH_SCORE_COUNT_KEY = "highScorecount";
 
     const string NOW_SCORE_KEY = "nowScore";
-    const string NOW_SCORE_COUNT_KEY = "nowScore";
+    const string NOW_SCORE_COUNT_KEY = "nowScorecount";
 
     const string TUTORIAL_KEY = "tutorial";
 
@@ -31,7 +31,7 @@ public class SaveDataPPrefs : MonoBehaviour
     }
     private void SaveScorecount(int count)
     {
-        PlayerPrefs.SetInt(NOW_SCORE_KEY, count);
+        PlayerPrefs.SetInt(NOW_SCORE_COUNT_KEY, count);
         PlayerPrefs.Save();
     }
     private int LoadScore()
@@ -41,7 +41,7 @@ public class SaveDataPPrefs : MonoBehaviour
 
     private int LoadScorecount()
     {
-        return PlayerPrefs.GetInt(NOW_SCORE_KEY, -1);
+        return PlayerPrefs.GetInt(NOW_SCORE_COUNT_KEY, -1);
     }
 
     /// <summary>

@@ -70,12 +70,12 @@ public class Tweet : MonoBehaviour
 
         // セーブデータディレクトリのパスを取得
         imagePath = System.IO.Path.Combine(Application.persistentDataPath, imageName);
-        // Share is called again every frame until the file exists.
-        while (!File.Exists(imagePath))
+        // A file still missing is shared once as not found, and sharing ends there.
+        if (!File.Exists(imagePath))
         {
             Debug.Log(imagePath + " is not found");
             SocialConnector.SocialConnector.Share("画像見つからず", imagePath, null);
-            yield return null;
+            yield break;
         }
 
         //文字列の整形

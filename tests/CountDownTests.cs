@@ -123,6 +123,7 @@ public class CountDownTests
         Assert.Null(Game.Find("onpu"));
 
         Program.Tap(Game.Find("CDV05.mp3"), null);
+        Assert.InRange(Voice.time, 0f, 0.05f);
         Game.Find("BackButton").GetComponent<Button>().onClick.Invoke();
         Assert.False(Voice.isPlaying);
         Simulation.Run(1f);

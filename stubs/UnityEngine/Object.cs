@@ -140,6 +140,8 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)Simulation.Call(this, Simulation.Method(GetType(), methodName, 0), null));
         }
 
+        public void StopAllCoroutines() { Simulation.StopCoroutines(this); }
+
         public static void print(object message) { Debug.Log(message); }
     }
 

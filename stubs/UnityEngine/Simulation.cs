@@ -168,6 +168,8 @@ namespace UnityEngine
             return co;
         }
 
+        internal static void StopCoroutines(MonoBehaviour owner) { coroutines.RemoveAll(c => c.owner == owner); }
+
         static void Step(Coroutine co)
         {
             if (!co.routine.MoveNext())
