@@ -39,16 +39,16 @@ public class CountDownDirector : MonoBehaviour {
 		string y1_str;
 		// Both dates are at midnight, so Days counts whole calendar days left, with no partial
 		// day.
-		System.DateTime weddingDate = new System.DateTime(2017, 12, 22, 0, 0, 0);
+		System.DateTime releaseDate = new System.DateTime(2017, 12, 22, 0, 0, 0);
 		System.DateTime date = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day, 0, 0, 0);
-		System.TimeSpan weddingDateDiff = weddingDate - date;
+		System.TimeSpan releaseDateDiff = releaseDate - date;
 
 		GameObject dayImage10 = GameObject.Find("dayImage10");
 		GameObject dayImage01 = GameObject.Find("dayImage01");
 
 		// On or after the date the digit images and their labels are hidden and the on-sale text
 		// is shown instead.
-		if(weddingDateDiff.Days <= 0)
+		if(releaseDateDiff.Days <= 0)
         {
 			dayImage10.SetActive(false);
             dayImage01.SetActive(false);
@@ -58,27 +58,27 @@ public class CountDownDirector : MonoBehaviour {
             DayImage.SetActive(false);
             hatubaityu_text.SetActive(true);
 		}
-		else if(weddingDateDiff.Days >= 10)
+		else if(releaseDateDiff.Days >= 10)
 		{
 			// Only the first two digits are read, one image per digit. For 23 days this loads
 			// "countdown/02" and "countdown/03".
-			y1_str = "countdown/0" + weddingDateDiff.Days.ToString().Substring(0, 1);
+			y1_str = "countdown/0" + releaseDateDiff.Days.ToString().Substring(0, 1);
 
 			Texture2D y1_image = Resources.Load(y1_str) as Texture2D;
 			dayImage10.GetComponent<Image>().sprite = Sprite.Create(y1_image, new Rect(0, 0, y1_image.width, y1_image.height), Vector2.zero);
 
-			y1_str = "countdown/0" + weddingDateDiff.Days.ToString().Substring(1, 1);
+			y1_str = "countdown/0" + releaseDateDiff.Days.ToString().Substring(1, 1);
 			Texture2D y2_image = (Texture2D)Resources.Load(y1_str);
 			dayImage01.GetComponent<Image>().sprite = Sprite.Create(y2_image, new Rect(0, 0, y2_image.width, y2_image.height), Vector2.zero);
 		}
-		else if(weddingDateDiff.Days < 10)
+		else if(releaseDateDiff.Days < 10)
         {
 			dayImage10.SetActive(false);
 			Vector3 p = dayImage01.transform.position;
 			// With the tens digit hidden, the single digit moves left to stand where the pair was.
 			p.x += -2.5f;
             dayImage01.transform.position = p;
-			y1_str = "countdown/0" + weddingDateDiff.Days.ToString().Substring(0, 1);
+			y1_str = "countdown/0" + releaseDateDiff.Days.ToString().Substring(0, 1);
             Texture2D y2_image = (Texture2D)Resources.Load(y1_str);
 			dayImage01.GetComponent<Image>().sprite = Sprite.Create(y2_image, new Rect(0, 0, y2_image.width, y2_image.height), Vector2.zero);
 
@@ -319,7 +319,7 @@ public class CountDownDirector : MonoBehaviour {
 		musicPlayer.Play ();
 
         // Each start or stop also flips the kyuro sprite.
-        StartCoroutine(CuroAnimA());
+        StartCoroutine(CuroAnimOpen());
 
     }
 
@@ -338,7 +338,7 @@ public class CountDownDirector : MonoBehaviour {
         pouseTime = musicPlayer.time;
         musicPlayer.Stop();
 
-        StartCoroutine(CuroAnimB());
+        StartCoroutine(CuroAnimClose());
 
     }
 
@@ -352,7 +352,7 @@ public class CountDownDirector : MonoBehaviour {
         pouseTime = 0;
         musicPlayer.Stop();
 
-        StartCoroutine(CuroAnimB());
+        StartCoroutine(CuroAnimClose());
     }
 
     void childCheck(string name)
@@ -373,7 +373,7 @@ public class CountDownDirector : MonoBehaviour {
     }
 
     //キューロアニメテスト
-    private IEnumerator CuroAnimA()
+    private IEnumerator CuroAnimOpen()
     {
 		string path = "countdown/kyuro_open";
 		Sprite curo_image = Resources.Load<Sprite>(path);
@@ -402,7 +402,7 @@ public class CountDownDirector : MonoBehaviour {
         yield return null;
     }
 
-    private IEnumerator CuroAnimB()
+    private IEnumerator CuroAnimClose()
     {
 		string path = "countdown/kyuro_close";
         Sprite curo_image = Resources.Load<Sprite>(path);
