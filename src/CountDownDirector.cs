@@ -214,7 +214,7 @@ public class CountDownDirector : MonoBehaviour {
             CountDownNode countDownNode = node.GetComponent<CountDownNode>();
             countDownNode.Create(cdfile);
             // The tile's slide-in animation is started by this director, not by the tile itself.
-            StartCoroutine(countDownNode.Test());
+            StartCoroutine(countDownNode.SlideIn());
 
 		}
 		yield return 0;	

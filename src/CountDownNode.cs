@@ -27,7 +27,7 @@ public class CountDownNode : MonoBehaviour, IPointerClickHandler, IPointerUpHand
         Texture2D image = file.GetImage();
         icon_image.GetComponent<Image>().sprite = Sprite.Create(image, new Rect(0, 0, image.width, image.height), Vector2.zero);
 
-        point = (Vector2)new Vector2(0,0);
+        point = new Vector2(0,0);
     }
 
     public void AudioSet(AudioClip voice)
@@ -35,7 +35,7 @@ public class CountDownNode : MonoBehaviour, IPointerClickHandler, IPointerUpHand
         file.SetAudio(voice);
     }
 
-	public IEnumerator Test()
+	public IEnumerator SlideIn()
 	{
 		Text text = GetComponentInChildren<Text>();
 		text.text = file.GetText();
@@ -125,15 +125,15 @@ public class CountDownNode : MonoBehaviour, IPointerClickHandler, IPointerUpHand
         played = !played;
         if (played)
         {
-            GameObject icon_image = transform.Find("Button").gameObject;
+            GameObject button_image = transform.Find("Button").gameObject;
             Texture2D image = (Texture2D)Resources.Load("countdown/pousebutton");
-            icon_image.GetComponent<Image>().sprite = Sprite.Create(image, new Rect(0, 0, image.width, image.height), Vector2.zero);
+            button_image.GetComponent<Image>().sprite = Sprite.Create(image, new Rect(0, 0, image.width, image.height), Vector2.zero);
         }
         else
         {
-            GameObject icon_image = transform.Find("Button").gameObject;
+            GameObject button_image = transform.Find("Button").gameObject;
             Texture2D image = (Texture2D)Resources.Load("countdown/startbutton");
-            icon_image.GetComponent<Image>().sprite = Sprite.Create(image, new Rect(0, 0, image.width, image.height), Vector2.zero);
+            button_image.GetComponent<Image>().sprite = Sprite.Create(image, new Rect(0, 0, image.width, image.height), Vector2.zero);
         }
     }
 
