@@ -70,7 +70,7 @@ public class Character : MonoBehaviour, IPointerDownHandler {
 
 
 		//モデルの出現位置指定
-		movex_kyori = -1.5f;	//川の中央位置が初期値なので減算してブレ防止	
+		movex_kyori = CharacterGenerator.CHARACTER_MOVE;	//川の中央位置が初期値なので減算してブレ防止	
 		Vector3 p = transform.position;
 		// Every character starts at x = 1.5 and moves left by 1.5 per phase. It ends near 0, then
 		// near -1.5, give or take the 0.3 random offset.
@@ -253,13 +253,13 @@ public class Character : MonoBehaviour, IPointerDownHandler {
 
 			// Attribute 10 gives 300 points and vanishes, while 11 takes 300 away and keeps
 			// moving.
-			if (attribute == 10)
+			if (attribute == CharacterGenerator.KINPATSU)
 			{
 				coin_audio.GetComponent<AudioSource>(). Play ();
 				gameDirector.GetComponent<GameDirector2> ().addPoint (300, transform.position);
 				setStatus (GET);
 			}
-			else if (attribute == 11)
+			else if (attribute == CharacterGenerator.OTHER)
 			{
 				batsu_audio.GetComponent<AudioSource>(). Play ();
 				gameDirector.GetComponent<GameDirector2> ().subPoint (300, transform.position);

@@ -93,7 +93,7 @@ public class CharacterGenerator : MonoBehaviour {
 				int count = 0;
 
 				// ランダムな確率で値を変化させる
-				if ( Random.Range(1, OTHER) <= ratio || num == 0 )
+				if ( Random.Range(1, 11) <= ratio || num == 0 )
 				{
 					// 金髪をかぶる
 					topCharacter.GetComponent<Character>().initialize(kiniro_sprites[Random.Range(0, kiniro_sprites.Length)], KINPATSU);
@@ -105,7 +105,7 @@ public class CharacterGenerator : MonoBehaviour {
 					topCharacter.GetComponent<Character>().initialize(other_sprites[Random.Range(0, other_sprites.Length)], OTHER);
 				}
 
-				if ( Random.Range(1, OTHER) <= ratio || num == 1 )
+				if ( Random.Range(1, 11) <= ratio || num == 1 )
 				{
 					// 金髪をかぶる
 					centerCharacter.GetComponent<Character>().initialize(kiniro_sprites[Random.Range(0, kiniro_sprites.Length)], KINPATSU);
@@ -117,7 +117,7 @@ public class CharacterGenerator : MonoBehaviour {
 					centerCharacter.GetComponent<Character>().initialize(other_sprites[Random.Range(0, other_sprites.Length)], OTHER);
 				}
 
-				if ( Random.Range(1, OTHER) <= ratio || num == 2 )
+				if ( Random.Range(1, 11) <= ratio || num == 2 )
 				{
 					// 金髪をかぶる
 					bottomCharacter.GetComponent<Character>().initialize(kiniro_sprites[Random.Range(0, kiniro_sprites.Length)], KINPATSU);

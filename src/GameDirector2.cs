@@ -460,7 +460,7 @@ public class GameDirector2 : MonoBehaviour
 
         GameObject cuttin1 = GameObject.Find("cutin_1");
         iTween.MoveFrom(cuttin1, iTween.Hash(
-            "x", GAMEMODE_GOLDENTIME,
+            "x", 12,
             "time", 3.0f,
             "islocal", true,
             "easetype", iTween.EaseType.linear

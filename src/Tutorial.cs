@@ -33,7 +33,7 @@ public class Tutorial : MonoBehaviour, IPointerDownHandler
             Debug.Log("mouseup x=" + Input.mousePosition.x + " y=" + Input.mousePosition.y + " z=" + Input.mousePosition.z);
             // Dragging left (start x greater than end x) advances; nowPanel stays within 0 to 3,
             // giving four panels.
-            if (StartPos > EndPos && nowPanel < 3)
+            if (StartPos > EndPos && nowPanel < maxPanel)
             {
                 ScrollToRight();
             }
