@@ -100,9 +100,9 @@ public class ResultDirector : MonoBehaviour
         Debug.Log(stampType);
         // Needs an object named Hanko with a SpriteRenderer; Resources.Load returns null if no
         // sprite exists at that path under a Resources folder.
-        var trans = GameObject.Find("Hanko");
-        trans.GetComponent<Transform>().position = currentPos;
-        trans.GetComponent<SpriteRenderer>().enabled = true;
-        trans.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(stampType);
+        var hanko = GameObject.Find("Hanko");
+        hanko.GetComponent<Transform>().position = currentPos;
+        hanko.GetComponent<SpriteRenderer>().enabled = true;
+        hanko.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(stampType);
     }
 }
