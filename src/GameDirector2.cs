@@ -207,9 +207,6 @@ public class GameDirector2 : MonoBehaviour
         Instantiate(particlePrefab, eventdata, Quaternion.identity);
 
         // ポップアップスコア
-        // canvas開始地点
-        Vector3 targetPos = Camera.main.WorldToScreenPoint(eventdata);
-
         // スコア子メラ開始地点
         Vector2 scorePos = Vector2.zero;
 
@@ -266,9 +263,6 @@ public class GameDirector2 : MonoBehaviour
         // パーティクル出現
         Instantiate(particlePrefab, eventdata, Quaternion.identity);
 
-        // canvas開始地点
-        Vector3 targetPos = Camera.main.WorldToScreenPoint(eventdata);
-
         // スコア子メラ開始地点
         Vector2 scorePos = Vector2.zero;
 
@@ -305,9 +299,6 @@ public class GameDirector2 : MonoBehaviour
     public void subPoint(int point, Vector3 eventdata)
     {
         score = score - point;
-        // canvas開始地点
-        Vector3 targetPos = Camera.main.WorldToScreenPoint(eventdata);
-
         // スコア子メラ開始地点
         Vector2 scorePos = Vector2.zero;
 

@@ -60,7 +60,6 @@ public class LogOutput : MonoBehaviour
 
             // 出力ログの表示部分
 
-            int leftPos = Screen.width / 20;
             int width = Screen.width - Screen.width / 20;
             // The text starts four fifths of the way down, e.g. at y 1024 on a screen 1280 pixels
             // high.

@@ -49,9 +49,6 @@ public class ParticleAttraction : MonoBehaviour
             // 指定番目のパーティクルを取得
             var particle = particles[Index];
 
-            // 目的地までの距離を測る
-            float Dist = Vector3.Distance(particle.position, Target);
-
             // 現在の座標をワールド座標化する
             Vector3 WorldPos = system.transform.TransformPoint(particle.position);
 

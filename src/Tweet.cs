@@ -39,8 +39,7 @@ public class Tweet : MonoBehaviour
     {
         //ツイート
         Debug.Log("new tweet…");
-        string imagePath = imageName;
-        imagePath = System.IO.Path.Combine(Application.persistentDataPath, imageName);
+        string imagePath = System.IO.Path.Combine(Application.persistentDataPath, imageName);
         // The old file is removed first so the existence check below only passes once the new
         // capture is written.
         File.Delete(imagePath);

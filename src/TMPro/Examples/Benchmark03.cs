@@ -33,7 +33,7 @@ namespace TMPro.Examples
                     GameObject go = new GameObject();
                     go.transform.position = new Vector3(0, 0, 0);
 
-                    TextMeshPro textMeshPro = go.AddComponent<TextMeshPro>() as TextMeshPro;
+                    TextMeshPro textMeshPro = go.AddComponent<TextMeshPro>();
 
                     textMeshPro.alignment = TextAlignmentOptions.Center;
                     textMeshPro.fontSize = 96;
